@@ -76,8 +76,8 @@ public class TextProgressBarTests
         Application.EnableVisualStyles();
         var bar = Bar(100, 30);
         bar.BarColor = Color.Empty;
-        int highlight = Pixels(bar)[12 * 202 + 30];
-        Assert.Equal(!ProgressBarRenderer.IsSupported, highlight == SystemColors.Highlight.ToArgb());
+        int pixel = Pixels(bar)[12 * 202 + 30];
+        Assert.Equal(!ProgressBarRenderer.IsSupported, pixel == SystemColors.Highlight.ToArgb());
     }
 
     [Fact]
