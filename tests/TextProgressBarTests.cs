@@ -38,7 +38,7 @@ public class TextProgressBarTests
     // The rows inside the 3D border, where the white bar can't be told from the white back.
     static int[] Text(TextProgressBar bar)
     {
-        return Pixels(bar).Skip(2 * 202).Take(20 * 202).ToArray();
+        return Pixels(bar).Skip(2 * bar.Width).Take(20 * bar.Width).ToArray();
     }
 
     [Fact]
@@ -65,7 +65,7 @@ public class TextProgressBarTests
         var bar = Bar(100, 50);
         Assert.Equal(1, Invalidations(bar, () => bar.BarColor = Color.Blue));
         bar.ShowPercentage = false;
-        var row = Pixels(bar).Skip(12 * 202).Take(202).ToArray();
+        var row = Pixels(bar).Skip(12 * bar.Width).Take(bar.Width).ToArray();
         Assert.Equal(100, row.Count(pixel => pixel == Color.Blue.ToArgb()));
         Assert.Equal(Color.Blue.ToArgb(), row[100]);
     }
@@ -76,7 +76,7 @@ public class TextProgressBarTests
         Application.EnableVisualStyles();
         var bar = Bar(100, 30);
         bar.BarColor = Color.Empty;
-        int pixel = Pixels(bar)[12 * 202 + 30];
+        int pixel = Pixels(bar)[12 * bar.Width + 30];
         Assert.Equal(!ProgressBarRenderer.IsSupported, pixel == SystemColors.Highlight.ToArgb());
     }
 
